@@ -129,7 +129,7 @@ public partial class process : IDisposable
 					dateAttribute.InnerText = DateTime.Now.ToString();
 					message.Attributes.Append(dateAttribute);
 					this.events.LastChild.AppendChild(message);
-					String path = this.events.BaseURI.Replace("file:///", "");
+					String path = new Uri(this.events.BaseURI).LocalPath;
 					this.events.Save(path);
 					this.resim = true;
 				}
@@ -248,7 +248,7 @@ public partial class process : IDisposable
 					dateAttribute.InnerText = now.ToString();
 					message.Attributes.Append(dateAttribute);
 					this.events.LastChild.AppendChild(message);
-					String path = this.events.BaseURI.Replace("file:///", "");
+					String path = new Uri(this.events.BaseURI).LocalPath;
 					this.events.Save(path);
 					this.resim = true;
 				}
@@ -362,6 +362,43 @@ public partial class process : IDisposable
 			this.start = this.Ctime;
 		}
 		this.duration = DateTime.Now.Subtract((DateTime)this.start);
+	}
+
+	public bool GetEvent(String variableName)
+	{
+		XmlNode message = Module1.GetDeepNext(this.events, this.CurrentEvent);
+		while (message != null)
+		{
+			if (message.Name == "message" && Module1.FindAttribute(message, "variable") == variableName)
+			{
+				this.CurrentEvent = message;
+				this.Ctime = DateTime.Parse(Module1.FindAttribute(message, "datetime"));
+				variable found = null;
+				IEnumerator enumerator = this.varlist.GetEnumerator();
+				while (enumerator.MoveNext())
+				{
+					if (((variable)enumerator.Current).name == variableName)
+					{
+						found = (variable)enumerator.Current;
+					}
+				}
+				if (found == null)
+				{
+					found = new variable();
+					found.name = variableName;
+					this.varlist.Enqueue(found);
+				}
+				found.value = Module1.FindAttribute(message, "value");
+				found.delay = TimeSpan.Zero;
+				if (this.state != "not started")
+				{
+					found.delay = ((DateTime)this.Ctime).Subtract((DateTime)this.start);
+				}
+				return true;
+			}
+			message = Module1.GetDeepNext(this.events, message);
+		}
+		return false;
 	}
 
 	public void ProcessCase()
