@@ -76,6 +76,69 @@ namespace pritevo
             return null;
         }
 
+        public void ShowOrg()
+        {
+            this.org = new XmlDocument();
+            this.org.Load("org.xml");
+            XmlNode deepNext = this.org.DocumentElement;
+            while (deepNext != null)
+            {
+                if (deepNext.NodeType == XmlNodeType.Element)
+                {
+                    statlist stat = new statlist();
+                    stat.Node = deepNext;
+                    IEnumerator enumerator = this.Processes.GetEnumerator();
+                    while (enumerator.MoveNext())
+                    {
+                        XmlDocument bpel = ((process) enumerator.Current).bpel;
+                        XmlNode activity = bpel.DocumentElement;
+                        while (activity != null)
+                        {
+                            if (Module1.FindAttribute(activity, "partnerLink") == Module1.FindAttribute(deepNext, "name"))
+                            {
+                                stat.count++;
+                            }
+                            activity = Module1.GetDeepNext(bpel, activity);
+                        }
+                    }
+                    stat.Ratio = stat.count - double.Parse(Module1.FindAttribute(deepNext, "plan"));
+                    this.piList.Enqueue(stat);
+                }
+                deepNext = Module1.GetDeepNext(this.org, deepNext);
+            }
+        }
+
+        public void ShowProcess()
+        {
+            IEnumerator enumerator = this.Processes.GetEnumerator();
+            while (enumerator.MoveNext())
+            {
+                ((process) enumerator.Current).algoritm_tree(null);
+            }
+        }
+
+        public void process_kpi()
+        {
+            XmlDocument o = new XmlDocument();
+            o.Load("kpi.xml");
+            XmlNode deepNext = o.DocumentElement;
+            while (deepNext != null)
+            {
+                if (deepNext.Name == "kpi")
+                {
+                    KeyPerformanceIndicator indicator = new KeyPerformanceIndicator();
+                    indicator.name = Module1.FindAttribute(deepNext, "name");
+                    ValueType delay = this.FindvarPr(Module1.FindAttribute(deepNext, "variable"));
+                    if (delay != null)
+                    {
+                        indicator.value = ((TimeSpan) delay).TotalMinutes;
+                    }
+                    this.kpiList.Enqueue(indicator);
+                }
+                deepNext = Module1.GetDeepNext(o, deepNext);
+            }
+        }
+
         public void ShowList()
         {
             XmlNode deepNext = this.org.DocumentElement;
@@ -502,6 +565,7 @@ namespace pritevo
             this.treeView1.Size = new Size(0x105, 0xcc);
             this.treeView1.TabIndex = 0;
             this.treeView1.AfterSelect += new TreeViewEventHandler(this.treeView1_AfterSelect);
+            this.treeView1.ImageList = this.imageList1;
             this.tabPage3.Controls.Add(this.treeView2);
             this.tabPage3.Controls.Add(this.comboBox1);
             this.tabPage3.Controls.Add(this.label1);
@@ -609,12 +673,12 @@ namespace pritevo
                 {
                     string text1;
                     string text2 = ((process) enumerator.Current).bpel.BaseURI;
-                    text2 = text2.Replace("file:///", "");
+                    text2 = new Uri(text2).LocalPath;
                     ((process) enumerator.Current).varlist.Clear();
                     ((process) enumerator.Current).other = true;
                     ((process) enumerator.Current).bpel.Load(text2);
                     text1 = ((process) enumerator.Current).events.BaseURI;
-                    text1 = text1.Replace("file:///", "");
+                    text1 = new Uri(text1).LocalPath;
                     ((process) enumerator.Current).events.Load(text1);
                     ((process) enumerator.Current).NodeList.Clear();
                     ((process) enumerator.Current).VModel.Nodes.Clear();
