@@ -70,7 +70,6 @@ public TreeView treeView1;
                 do
                 {
                     this.comboBox1.Items.Add(((XmlAttribute)enumerator2.Current).Name);
-                    this.comboBox1.DoDragDrop(this.comboBox1.Items[0], DragDropEffects.All);
                 }
                 while (enumerator2.MoveNext());
             }
