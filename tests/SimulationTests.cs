@@ -1,5 +1,3 @@
-using System;
-using System.Collections;
 using System.IO;
 using System.Windows.Forms;
 using System.Xml;
@@ -21,10 +19,18 @@ public class SimulationTests
 		{
 			if (item.name == name)
 			{
-				return item.value;
+				return item.value + (item.delay == null ? "" : " " + item.delay);
 			}
 		}
 		return null;
+	}
+
+	static string SavedLastEvent()
+	{
+		XmlDocument saved = new XmlDocument();
+		saved.Load("order-events.xml");
+		XmlNode message = saved.DocumentElement.LastChild;
+		return message.Attributes["variable"].Value + "=" + message.Attributes["value"].Value;
 	}
 
 	static TreeNode Node(process current, string name)
@@ -45,21 +51,10 @@ public class SimulationTests
 		Sample.Copy();
 		process current = Run("order.bpel", "order-events.xml");
 		Assert.Equal("terminated", current.state);
-		Assert.Equal("5", Value(current, "request"));
-		Assert.Equal("8", Value(current, "stock"));
+		Assert.Equal("5 00:00:00", Value(current, "request"));
+		Assert.Equal("8 00:30:00", Value(current, "stock"));
 		Assert.Equal("5", Value(current, "amount"));
-		foreach (variable item in current.varlist)
-		{
-			if (item.name == "stock")
-			{
-				Assert.Equal(TimeSpan.FromMinutes(30), item.delay);
-			}
-		}
-		XmlDocument saved = new XmlDocument();
-		saved.Load("order-events.xml");
-		XmlNode message = saved.DocumentElement.LastChild;
-		Assert.Equal("amount", message.Attributes["variable"].Value);
-		Assert.Equal("5", message.Attributes["value"].Value);
+		Assert.Equal("amount=5", SavedLastEvent());
 		Assert.Equal(2, Node(current, "case").ImageIndex);
 		Assert.Equal(0, Node(current, "otherwise").ImageIndex);
 		Assert.Equal(2, Node(current, "terminate").ImageIndex);
@@ -74,10 +69,7 @@ public class SimulationTests
 		Assert.Equal("terminated", current.state);
 		Assert.Equal(0, Node(current, "case").ImageIndex);
 		Assert.Equal(2, Node(current, "otherwise").ImageIndex);
-		XmlDocument saved = new XmlDocument();
-		saved.Load("order-events.xml");
-		Assert.Equal("request", saved.DocumentElement.LastChild.Attributes["variable"].Value);
-		Assert.Equal("10", saved.DocumentElement.LastChild.Attributes["value"].Value);
+		Assert.Equal("request=10", SavedLastEvent());
 	}
 
 	[Fact]
@@ -86,7 +78,7 @@ public class SimulationTests
 		Sample.Copy();
 		process current = Run("delivery.bpel", "delivery-events.xml");
 		Assert.Equal("waiting", current.state);
-		Assert.Equal("5", Value(current, "order"));
+		Assert.Equal("5 00:00:00", Value(current, "order"));
 		Assert.Null(Value(current, "confirmation"));
 		Assert.Equal(1, Node(current, "invoke").ImageIndex);
 		Assert.Equal(1, Node(current, "terminate").ImageIndex);
