@@ -107,7 +107,10 @@ public partial class process : IDisposable
 					{
 						if (!this.GetEvent(outputVariable))
 						{
-							this.state = "waiting";
+							if (this.state != "not started")
+							{
+								this.state = "waiting";
+							}
 							break;
 						}
 						this.ProcessState();
@@ -148,7 +151,7 @@ public partial class process : IDisposable
 						}
 					}
 				}
-				if (this.Current.Name == "to")
+				if (this.Current.Name == "to" && this.stack.Count > 0)
 				{
 					bool found = false;
 					foreach (variable item in this.varlist)
@@ -189,7 +192,7 @@ public partial class process : IDisposable
 					}
 					this.other = true;
 				}
-				if (this.Current.Name != "case")
+				if (this.Current.Name != "case" && (this.Current.Name != "otherwise" || this.Current.HasChildNodes))
 				{
 					TreeNode treeNode = new TreeNode();
 					treeNode.Tag = this.Current;
@@ -225,7 +228,10 @@ public partial class process : IDisposable
 					{
 						if (!this.GetEvent(outputVariable))
 						{
-							this.state = "waiting";
+							if (this.state != "not started")
+							{
+								this.state = "waiting";
+							}
 							break;
 						}
 						this.ProcessState();
@@ -267,7 +273,7 @@ public partial class process : IDisposable
 						}
 					}
 				}
-				if (this.Current.Name == "to")
+				if (this.Current.Name == "to" && this.stack.Count > 0)
 				{
 					bool found = false;
 					foreach (variable item in this.varlist)
@@ -294,12 +300,23 @@ public partial class process : IDisposable
 					this.Current = null;
 					break;
 				}
-				TreeNode treeNode = new TreeNode();
-				treeNode.Tag = this.Current;
-				treeNode.ImageIndex = 2;
-				treeNode.Text = this.Current.Name;
-				this.TreeParent(this.Current.ParentNode).Nodes.Add(treeNode);
-				this.NodeList.Enqueue(treeNode);
+				if (this.Current.Name == "otherwise")
+				{
+					if (!this.other)
+					{
+						this.Current.RemoveAll();
+					}
+					this.other = true;
+				}
+				if (this.Current.Name != "case" && (this.Current.Name != "otherwise" || this.Current.HasChildNodes))
+				{
+					TreeNode treeNode = new TreeNode();
+					treeNode.Tag = this.Current;
+					treeNode.ImageIndex = 2;
+					treeNode.Text = this.Current.Name;
+					this.TreeParent(this.Current.ParentNode).Nodes.Add(treeNode);
+					this.NodeList.Enqueue(treeNode);
+				}
 				this.Current = Module1.GetDeepNext(this.bpel, this.Current);
 			}
 			while (this.Current != null);
@@ -404,6 +421,20 @@ public partial class process : IDisposable
 	public void ProcessCase()
 	{
 		String str = Module1.FindAttribute(this.Current, "condition");
+		if (str.IndexOfAny(new char[] { '<', '>' }) < 0)
+		{
+			if (this.TreeParent(this.Current) == null)
+			{
+				TreeNode skippedNode = new TreeNode();
+				skippedNode.Tag = this.Current;
+				skippedNode.ImageIndex = 0;
+				skippedNode.Text = this.Current.Name;
+				this.TreeParent(this.Current.ParentNode).Nodes.Add(skippedNode);
+				this.NodeList.Enqueue(skippedNode);
+			}
+			this.Current.RemoveAll();
+			return;
+		}
 		int num = 0;
 		if (0 < str.Length)
 		{
@@ -415,6 +446,10 @@ public partial class process : IDisposable
 					break;
 				}
 			}
+		}
+		if (num >= str.Length)
+		{
+			num = str.IndexOfAny(new char[] { '<', '>' }) + 1;
 		}
 		char[] separator = new char[] { '\'' };
 		double leftValue = 0;
@@ -435,7 +470,7 @@ public partial class process : IDisposable
 		}
 		String value3 = Module1.FindAttribute(this.Current, "condition");
 		XmlNode parentNode;
-		if (value3[num - 1] == '<' && leftValue <= rightValue)
+		if (value3[num - 1] == '<' && leftValue <= rightValue && (leftValue != rightValue || value3[num] == '='))
 		{
 			this.other = false;
 			parentNode = this.Current.ParentNode;
@@ -478,7 +513,7 @@ public partial class process : IDisposable
 				}
 			}
 		}
-		else if (value3[num - 1] == '>' && leftValue >= rightValue)
+		else if (value3[num - 1] == '>' && leftValue >= rightValue && (leftValue != rightValue || value3[num] == '='))
 		{
 			this.other = false;
 			parentNode = this.Current.ParentNode;

@@ -70,4 +70,16 @@ public class ResultsTests
 		Assert.NotNull(order.bpel.SelectSingleNode("//otherwise/invoke"));
 		Assert.Equal("amount", order.events.DocumentElement.LastChild.Attributes["variable"].Value);
 	}
+
+	[Fact]
+	public void DelayOfAProcessNotStartedIsSkipped()
+	{
+		Form2 form = Results();
+		((process) form.Processes.ToArray()[1]).events.LoadXml("<events/>");
+		form.ShowOrg();
+		form.ShowProcess();
+		form.process_kpi();
+		form.process_sit();
+		Assert.Equal("Заказ выполнен вовремя", ((Situation) Assert.Single(form.sitList)).Name);
+	}
 }

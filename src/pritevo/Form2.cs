@@ -368,7 +368,7 @@ namespace pritevo
                         while (enumerator3.MoveNext())
                         {
                             process current = (process) enumerator3.Current;
-                            if (Module1.FindAttribute(current.bpel.DocumentElement, "name") == text1)
+                            if (Module1.FindAttribute(current.bpel.DocumentElement, "name") == text1 && current.duration != null)
                             {
                                 TimeSpan duration = (TimeSpan) current.duration;
                                 if ("<=" == Module1.FindAttribute(deepNext, "rel"))
