@@ -8,9 +8,7 @@ using System.Xml.Schema;
 
 using System.Security;
 using System.Security.Cryptography;
-using System.Messaging;
 using System.Runtime;
-using System.ServiceProcess;
 
 using System.ComponentModel.Design;
 

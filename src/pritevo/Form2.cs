@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
-using System.Messaging;
-using System.ServiceProcess;
 using System.Drawing;
 using System.Windows.Forms;
 using System.IO.Ports;
