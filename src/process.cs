@@ -146,8 +146,7 @@ public partial class process : IDisposable
 					{
 						if (item.name == Module1.FindAttribute(this.Current, "variable"))
 						{
-							String value = item.value;
-							this.stack.Push(value);
+							this.stack.Push(item.value);
 						}
 					}
 				}
@@ -158,17 +157,15 @@ public partial class process : IDisposable
 					{
 						if (item.name == Module1.FindAttribute(this.Current, "variable"))
 						{
-							String text = (String)this.stack.Pop();
-							item.value = text;
+							item.value = (String)this.stack.Pop();
 							found = true;
 						}
 					}
 					if (!found)
 					{
-						String value = (String)this.stack.Pop();
 						variable newVariable = new variable();
 						newVariable.name = Module1.FindAttribute(this.Current, "variable");
-						newVariable.value = value;
+						newVariable.value = (String)this.stack.Pop();
 						this.varlist.Enqueue(newVariable);
 					}
 				}
@@ -250,8 +247,7 @@ public partial class process : IDisposable
 					}
 					message.Attributes.Append(valueAttribute);
 					XmlAttribute dateAttribute = this.events.CreateAttribute("datetime");
-					DateTime now = DateTime.Now;
-					dateAttribute.InnerText = now.ToString();
+					dateAttribute.InnerText = DateTime.Now.ToString();
 					message.Attributes.Append(dateAttribute);
 					this.events.LastChild.AppendChild(message);
 					String path = new Uri(this.events.BaseURI).LocalPath;
@@ -268,8 +264,7 @@ public partial class process : IDisposable
 					{
 						if (item.name == Module1.FindAttribute(this.Current, "variable"))
 						{
-							String value = item.value;
-							this.stack.Push(value);
+							this.stack.Push(item.value);
 						}
 					}
 				}
@@ -280,17 +275,15 @@ public partial class process : IDisposable
 					{
 						if (item.name == Module1.FindAttribute(this.Current, "variable"))
 						{
-							String text = (String)this.stack.Pop();
-							item.value = text;
+							item.value = (String)this.stack.Pop();
 							found = true;
 						}
 					}
 					if (!found)
 					{
-						String value = (String)this.stack.Pop();
 						variable newVariable = new variable();
 						newVariable.name = Module1.FindAttribute(this.Current, "variable");
-						newVariable.value = value;
+						newVariable.value = (String)this.stack.Pop();
 						this.varlist.Enqueue(newVariable);
 					}
 				}
@@ -325,7 +318,7 @@ public partial class process : IDisposable
 		{
 			this.duration = DateTime.Now.Subtract((DateTime)this.start);
 		}
-		int num = 0;
+		int pendingCount = 0;
 		while (this.Current != null)
 		{
 			TreeNode pendingNode = new TreeNode();
@@ -333,12 +326,12 @@ public partial class process : IDisposable
 			pendingNode.ImageIndex = 1;
 			pendingNode.Text = this.Current.Name;
 			this.TreeParent(this.Current.ParentNode).Nodes.Add(pendingNode);
-			if (num == 0)
+			if (pendingCount == 0)
 			{
 				this.VModel.SelectedNode = pendingNode;
 				this.VModel.SelectedImageIndex = 1;
 			}
-			num++;
+			pendingCount++;
 			this.NodeList.Enqueue(pendingNode);
 			this.Current = Module1.GetDeepNext(this.bpel, this.Current);
 		}
@@ -348,7 +341,7 @@ public partial class process : IDisposable
 	{
 		foreach (object item in this.NodeList)
 		{
-			if ((item as TreeNode).Tag == (object)x)
+			if ((item as TreeNode).Tag == x)
 			{
 				return (TreeNode)item;
 			}
@@ -435,42 +428,42 @@ public partial class process : IDisposable
 			this.Current.RemoveAll();
 			return;
 		}
-		int num = 0;
+		int afterOperator = 0;
 		if (0 < str.Length)
 		{
-			while (str[num] != '=')
+			while (str[afterOperator] != '=')
 			{
-				num++;
-				if (num >= str.Length)
+				afterOperator++;
+				if (afterOperator >= str.Length)
 				{
 					break;
 				}
 			}
 		}
-		if (num >= str.Length)
+		if (afterOperator >= str.Length)
 		{
-			num = str.IndexOfAny(new char[] { '<', '>' }) + 1;
+			afterOperator = str.IndexOfAny(new char[] { '<', '>' }) + 1;
 		}
 		char[] separator = new char[] { '\'' };
 		double leftValue = 0;
 		double rightValue = 0;
-		String value = str.Split(separator)[1];
-		str = str.Substring(num);
-		String value2 = str.Split(separator)[1];
+		String leftName = str.Split(separator)[1];
+		str = str.Substring(afterOperator);
+		String rightName = str.Split(separator)[1];
 		foreach (variable item in this.varlist)
 		{
-			if (value == item.name)
+			if (leftName == item.name)
 			{
 				leftValue = double.Parse(item.value);
 			}
-			if (value2 == item.name)
+			if (rightName == item.name)
 			{
 				rightValue = double.Parse(item.value);
 			}
 		}
-		String value3 = Module1.FindAttribute(this.Current, "condition");
+		String condition = Module1.FindAttribute(this.Current, "condition");
 		XmlNode parentNode;
-		if (value3[num - 1] == '<' && leftValue <= rightValue && (leftValue != rightValue || value3[num] == '='))
+		if (condition[afterOperator - 1] == '<' && leftValue <= rightValue && (leftValue != rightValue || condition[afterOperator] == '='))
 		{
 			this.other = false;
 			parentNode = this.Current.ParentNode;
@@ -495,11 +488,11 @@ public partial class process : IDisposable
 			this.TreeParent(this.Current.ParentNode).Nodes.Add(caseNode);
 			this.NodeList.Enqueue(caseNode);
 		}
-		else if (value3[num - 1] == '<' && leftValue >= rightValue)
+		else if (condition[afterOperator - 1] == '<' && leftValue >= rightValue)
 		{
 			parentNode = this.Current.ParentNode;
-			int count2 = parentNode.ChildNodes.Count;
-			for (int i = 0; i < count2; i++)
+			int count = parentNode.ChildNodes.Count;
+			for (int i = 0; i < count; i++)
 			{
 				if (parentNode.ChildNodes[i] == this.Current)
 				{
@@ -513,12 +506,12 @@ public partial class process : IDisposable
 				}
 			}
 		}
-		else if (value3[num - 1] == '>' && leftValue >= rightValue && (leftValue != rightValue || value3[num] == '='))
+		else if (condition[afterOperator - 1] == '>' && leftValue >= rightValue && (leftValue != rightValue || condition[afterOperator] == '='))
 		{
 			this.other = false;
 			parentNode = this.Current.ParentNode;
-			int count3 = parentNode.ChildNodes.Count;
-			for (int i = 0; i < count3; i++)
+			int count = parentNode.ChildNodes.Count;
+			for (int i = 0; i < count; i++)
 			{
 				if (parentNode.ChildNodes[i] != this.Current)
 				{
@@ -538,11 +531,11 @@ public partial class process : IDisposable
 			this.TreeParent(this.Current.ParentNode).Nodes.Add(caseNode);
 			this.NodeList.Enqueue(caseNode);
 		}
-		else if (value3[num - 1] == '>' && leftValue <= rightValue)
+		else if (condition[afterOperator - 1] == '>' && leftValue <= rightValue)
 		{
 			parentNode = this.Current.ParentNode;
-			int count4 = parentNode.ChildNodes.Count;
-			for (int i = 0; i < count4; i++)
+			int count = parentNode.ChildNodes.Count;
+			for (int i = 0; i < count; i++)
 			{
 				if (parentNode.ChildNodes[i] == this.Current)
 				{
@@ -576,7 +569,6 @@ public class KeyPerformanceIndicator
 
 	public KeyPerformanceIndicator()
 	{
-		String text = "Значение не определено";
-		this.state = text;
+		this.state = "Значение не определено";
 	}
 }
