@@ -36,22 +36,9 @@ public TreeView treeView1;
 
     private void panel1_MouseMove(object sender, MouseEventArgs e)
     {
-        int num1;
-        int num2;
-        int num3;
-        int num4;
-        Point point1;
-        Point point2;
         if (e.Button == MouseButtons.Left)
         {
-            point2 = this.Location;
-            num4 = point2.X - this.lastX;
-            num3 = e.X + num4;
-            point2 = this.Location;
-            num2 = point2.Y - this.lastY;
-            num1 = e.Y + num2;
-            point1 = new MouseEventArgs(MouseButtons.Left, 0, num3, num1, 0).Location;
-            this.Location = point1;
+            this.Location = new Point(e.X + (this.Location.X - this.lastX), e.Y + (this.Location.Y - this.lastY));
         }
     }
 
@@ -64,14 +51,14 @@ public TreeView treeView1;
         this.richTextBox1.Text = "";
         if (((XmlNode)this.Tag).NodeType != XmlNodeType.Comment)
         {
-            IEnumerator enumerator2 = ((XmlNode)this.Tag).Attributes.GetEnumerator();
-            if (enumerator2.MoveNext())
+            IEnumerator enumerator = ((XmlNode)this.Tag).Attributes.GetEnumerator();
+            if (enumerator.MoveNext())
             {
                 do
                 {
-                    this.comboBox1.Items.Add(((XmlAttribute)enumerator2.Current).Name);
+                    this.comboBox1.Items.Add(((XmlAttribute)enumerator.Current).Name);
                 }
-                while (enumerator2.MoveNext());
+                while (enumerator.MoveNext());
             }
             if (this.comboBox1.Items.Count > 0)
             {
