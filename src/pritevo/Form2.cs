@@ -337,25 +337,24 @@ namespace pritevo
             XmlDocument o = new XmlDocument();
             o.Load("situations.xml");
             XmlNode deepNext = o.DocumentElement;
-            Stack c1 = new Stack();
+            Stack results = new Stack();
             deepNext = Module1.GetCrossNext(o, deepNext);
             while ((deepNext != null) && (deepNext != o.DocumentElement))
             {
                 if (deepNext.Name == "process")
                 {
-                    bool flag1 = false;
-                    string text1 = Module1.FindAttribute(deepNext, "name");
+                    bool found = false;
+                    string processName = Module1.FindAttribute(deepNext, "name");
                     IEnumerator enumerator3 = this.Processes.GetEnumerator();
                     if (Module1.FindAttribute(deepNext, "state") != "")
                     {
                         while (enumerator3.MoveNext())
                         {
                             process current = (process) enumerator3.Current;
-                            if (Module1.FindAttribute(current.bpel.DocumentElement, "name") == text1)
+                            if (Module1.FindAttribute(current.bpel.DocumentElement, "name") == processName)
                             {
-                                bool flag4 = current.state == Module1.FindAttribute(deepNext, "state");
-                                c1.Push(flag4);
-                                flag1 = true;
+                                results.Push(current.state == Module1.FindAttribute(deepNext, "state"));
+                                found = true;
                                 break;
                             }
                         }
@@ -366,95 +365,88 @@ namespace pritevo
                         while (enumerator3.MoveNext())
                         {
                             process current = (process) enumerator3.Current;
-                            if (Module1.FindAttribute(current.bpel.DocumentElement, "name") == text1 && current.duration != null)
+                            if (Module1.FindAttribute(current.bpel.DocumentElement, "name") == processName && current.duration != null)
                             {
                                 TimeSpan duration = (TimeSpan) current.duration;
                                 if ("<=" == Module1.FindAttribute(deepNext, "rel"))
                                 {
-                                    TimeSpan time2 = TimeSpan.Parse(Module1.FindAttribute(deepNext, "delay"));
-                                    bool flag3 = duration <= time2;
-                                    flag1 = true;
-                                    c1.Push(flag3);
+                                    found = true;
+                                    results.Push(duration <= TimeSpan.Parse(Module1.FindAttribute(deepNext, "delay")));
                                 }
                                 else if (">=" == Module1.FindAttribute(deepNext, "rel"))
                                 {
-                                    TimeSpan time1 = TimeSpan.Parse(Module1.FindAttribute(deepNext, "delay"));
-                                    bool flag2 = duration >= time1;
-                                    flag1 = true;
-                                    c1.Push(flag2);
+                                    found = true;
+                                    results.Push(duration >= TimeSpan.Parse(Module1.FindAttribute(deepNext, "delay")));
                                 }
                             }
                         }
                     }
-                    if (!flag1)
+                    if (!found)
                     {
                         deepNext = Module1.GoSitNext(o, deepNext);
                     }
                 }
                 else if (deepNext.Name == "kpi")
                 {
-                    bool flag5 = false;
-                    string text3 = Module1.FindAttribute(deepNext, "name");
+                    bool found = false;
+                    string kpiName = Module1.FindAttribute(deepNext, "name");
                     IEnumerator enumerator2 = this.kpiList.GetEnumerator();
                     while (enumerator2.MoveNext())
                     {
                         KeyPerformanceIndicator current = (KeyPerformanceIndicator) enumerator2.Current;
-                        if (current.name == text3)
+                        if (current.name == kpiName)
                         {
-                            double num2 = current.value;
                             if ("<=" == Module1.FindAttribute(deepNext, "rel"))
                             {
-                                bool flag8 = num2 <= double.Parse(Module1.FindAttribute(deepNext, "value"));
-                                flag5 = true;
-                                c1.Push(flag8);
+                                found = true;
+                                results.Push(current.value <= double.Parse(Module1.FindAttribute(deepNext, "value")));
                             }
                             if (">=" == Module1.FindAttribute(deepNext, "rel"))
                             {
-                                bool flag9 = num2 >= double.Parse(Module1.FindAttribute(deepNext, "value"));
-                                flag5 = true;
-                                c1.Push(flag9);
+                                found = true;
+                                results.Push(current.value >= double.Parse(Module1.FindAttribute(deepNext, "value")));
                             }
                         }
                     }
-                    if (!flag5)
+                    if (!found)
                     {
                         deepNext = Module1.GoSitNext(o, deepNext);
                     }
                 }
                 else if (deepNext.Name == "org")
                 {
-                    bool flag6 = false;
-                    string text2 = Module1.FindAttribute(deepNext, "name");
+                    bool found = false;
+                    string unitName = Module1.FindAttribute(deepNext, "name");
                     IEnumerator enumerator = this.piList.GetEnumerator();
                     while (enumerator.MoveNext())
                     {
                         statlist current = (statlist) enumerator.Current;
-                        if (Module1.FindAttribute(current.Node, "name") == text2)
+                        if (Module1.FindAttribute(current.Node, "name") == unitName)
                         {
-                            double num1 = current.Ratio;
-                            double num5 = double.Parse(Module1.FindAttribute(deepNext, "value"));
-                            bool flag10;
-                            if ((num5 == 0.0) && (num1 <= 0.5))
+                            double load = current.Ratio;
+                            double level = double.Parse(Module1.FindAttribute(deepNext, "value"));
+                            bool holds;
+                            if ((level == 0.0) && (load <= 0.5))
                             {
-                                flag10 = true;
+                                holds = true;
                             }
-                            else if ((num5 == 1.0) && (num1 <= 1.5) && (num1 >= 0.5))
+                            else if ((level == 1.0) && (load <= 1.5) && (load >= 0.5))
                             {
-                                flag10 = true;
+                                holds = true;
                             }
-                            else if ((num5 == 2.0) && (num1 <= 3.0) && (num1 >= 1.5))
+                            else if ((level == 2.0) && (load <= 3.0) && (load >= 1.5))
                             {
-                                flag10 = true;
+                                holds = true;
                             }
                             else
                             {
-                                flag10 = false;
+                                holds = false;
                             }
-                            flag6 = true;
-                            c1.Push(flag10);
+                            found = true;
+                            results.Push(holds);
                         }
                     }
-                    if (!flag6)
+                    if (!found)
                     {
                         MessageBox.Show("etb");
                         deepNext = Module1.GoSitNext(o, deepNext);
@@ -464,17 +456,17 @@ namespace pritevo
                 {
                     if (deepNext.Name == "and")
                     {
-                        bool flag12 = (bool) c1.Pop();
-                        bool flag11 = (bool) c1.Pop();
-                        c1.Push(flag12 && flag11);
+                        bool right = (bool) results.Pop();
+                        bool left = (bool) results.Pop();
+                        results.Push(right && left);
                     }
                     if (deepNext.Name == "or")
                     {
-                        bool flag13 = (bool) c1.Pop();
-                        bool flag7 = (bool) c1.Pop();
-                        c1.Push(flag13 || flag7);
+                        bool right = (bool) results.Pop();
+                        bool left = (bool) results.Pop();
+                        results.Push(right || left);
                     }
-                    if ((deepNext.Name == "situation") && ((bool) c1.Pop()))
+                    if ((deepNext.Name == "situation") && ((bool) results.Pop()))
                     {
                         Situation situation1 = new Situation();
                         situation1.Name = Module1.FindAttribute(deepNext, "name");
